@@ -204,12 +204,12 @@ public class gamecontrolleur : MonoBehaviour
     }
 
     /// <summary>
-    /// The first hole gets max plus delta, since holeLeft has not dropped yet. Example with max 50,
-    /// delta 2.5, holeMax 10: after 4 filled holes, 50 - 2.5 * 3 = 42.5 seconds.
+    /// The first hole gets max, and each filled hole takes delta off. Example with max 50,
+    /// delta 2.5, holeMax 10: after 4 filled holes, 50 - 2.5 * 4 = 40 seconds.
     /// </summary>
     float SelectTimerHole()
     {
-        return m_MaxTimeBeforeLoose - (delta * ((holeMax - holeLeft) - 1));
+        return m_MaxTimeBeforeLoose - (delta * (holeMax - holeLeft));
     }
 
     /// <summary>
