@@ -55,6 +55,16 @@ public abstract class Play
         get { return SceneManager.GetSceneByName("Options").GetRootGameObjects()[0].GetComponent<Options>(); }
     }
 
+    // Runs frames until the condition holds, at most for that many seconds.
+    protected static void Until(System.Func<bool> condition, float seconds)
+    {
+        for (int frames = (int)(seconds * 60); frames > 0 && !condition(); frames--)
+        {
+            Engine.Frame(1f / 60);
+        }
+        Assert.True(condition());
+    }
+
     protected static void Tap(KeyCode key)
     {
         Input.Press(key);
