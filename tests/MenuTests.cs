@@ -150,6 +150,21 @@ public class MenuTests : Play
     }
 
     [Fact]
+    public void SavedOptionsAreKeptAfterTheFirstRun()
+    {
+        PlayerPrefs.SetFloat("Sens", 4);
+        PlayerPrefs.SetString("forward", "z");
+        PlayerPrefs.SetFloat("EffectsVolume", -12);
+        Load("1_Menu");
+        Assert.Equal(4f, OptionsMenu.m_SensitivitySlider.value);
+        Assert.Equal("4", OptionsMenu.m_sensText.text);
+        Assert.Equal("z", PlayerPrefs.GetString("forward"));
+        Assert.Equal(-12f, OptionsMenu.m_EffectsSlider.value);
+        Assert.True(OptionsMenu.m_buttonZ.m_startSelected);
+        Assert.False(OptionsMenu.m_buttonW.m_startSelected);
+    }
+
+    [Fact]
     public void LayoutButtonsShowTheCurrentLayout()
     {
         Load("1_Menu");

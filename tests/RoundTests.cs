@@ -219,6 +219,24 @@ public class RoundTests : Play
     }
 
     [Fact]
+    public void FurniturePulledOffAHoleRestartsItsFillTimer()
+    {
+        Load("3_Game");
+        Transform armoire = Named("Armoire").transform;
+        Until(() => Holes().Length == 1, 5.5f);
+        Vector3 hole = Holes()[0].transform.position;
+        armoire.position = hole;
+        Engine.Run(1.5f);
+        armoire.position = new Vector3(0, 1, 30);
+        Engine.Run(0.5f);
+        armoire.position = hole;
+        Engine.Run(1.5f);
+        Assert.Equal(4, Controller.holeLeft);
+        Engine.Run(0.6f);
+        Assert.Equal(3, Controller.holeLeft);
+    }
+
+    [Fact]
     public void AnOpenHoleBringsTheMonsterThatCatchesThePlayer()
     {
         Load("3_Game");

@@ -68,7 +68,17 @@ namespace UnityEngine.SceneManagement
 
         internal static void RaiseLoaded(Scene scene, LoadSceneMode mode)
         {
-            sceneLoaded?.Invoke(scene, mode);
+            foreach (Action<Scene, LoadSceneMode> handler in sceneLoaded?.GetInvocationList() ?? new Delegate[0])
+            {
+                try
+                {
+                    handler(scene, mode);
+                }
+                catch (Exception e)
+                {
+                    Engine.LogException(e);
+                }
+            }
         }
 
         internal static void ClearHandlers()
