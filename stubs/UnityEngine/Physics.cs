@@ -98,7 +98,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public float distance;
-        public Vector3 point;
         public Transform transform { get { return collider.transform; } }
     }
 
@@ -134,7 +133,7 @@ namespace UnityEngine
                     && Slab(origin.z, d.z, min.z, max.z, ref near, ref far) && near < best)
                 {
                     best = near;
-                    hitInfo = new RaycastHit { collider = c, distance = near, point = origin + d * near };
+                    hitInfo = new RaycastHit { collider = c, distance = near };
                 }
             }
             return hitInfo.collider != null;
