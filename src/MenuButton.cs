@@ -18,6 +18,8 @@ public class MenuButton : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
+        // The layout flag follows the saved keys, as Options.ForceInputValue reads them.
+        qwerty = PlayerPrefs.GetString("forward", "null") != "z";
         // Loading options scene
         if (!SceneManager.GetSceneByName("Options").isLoaded)
         {

@@ -187,5 +187,20 @@ public class MenuTests : Play
         Assert.Equal(azerty.m_colorHiglight, text.color);
         azerty.ResetButton();
         Assert.Equal(azerty.m_colorSelected, text.color);
+
+        // Back to the menu from an end screen: both openings still show the saved AZERTY layout.
+        Load("4_End_Death");
+        Find<EndManager>().returnMenu();
+        Engine.Run(0.1f);
+        for (int opening = 0; opening < 2; opening++)
+        {
+            Find<MenuButton>().Options();
+            Engine.Run(0.1f);
+            qwerty = Named("QWERTY", "Options").GetComponent<ButtonToggle>();
+            azerty = Named("AZERTY", "Options").GetComponent<ButtonToggle>();
+            Assert.Equal(azerty.m_colorSelected, azerty.GetComponent<TextMeshProUGUI>().color);
+            Assert.Equal(qwerty.m_colorBase, qwerty.GetComponent<TextMeshProUGUI>().color);
+            OptionsMenu.QuitOption();
+        }
     }
 }
