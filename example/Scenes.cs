@@ -44,7 +44,7 @@ public static class Scenes
             Text(go, button);
         }
         GameObject localization = Obj("Localization", canvas);
-        localization.AddComponent<LeanLocalization>();
+        localization.AddComponent<LeanLocalization>().DefaultLanguage = "English";
         localization.AddComponent<changeLangue>().menuScript = menu;
     }
 
@@ -128,6 +128,7 @@ public static class Scenes
         GameObject game = Obj("Game");
         game.tag = "GameController";
         GameObject ui = Obj("UI", game);
+        Obj("Localization", ui).AddComponent<LeanLocalization>().DefaultLanguage = "English";
         var tuto = Obj("Tuto", game).AddComponent<TutoManager>();
         tuto.m_Player = Player(game, new Vector3(0, 1, 0));
         tuto.m_camGame = tuto.m_Player.GetComponentInChildren<Camera>();
