@@ -221,8 +221,12 @@ public static class Scenes
         Box(Obj("Couloir", house, new Vector3(0, 1, 10)), new Vector3(8, 2, 8), true).gameObject.AddComponent<RoomDetectPlayer>().m_roomType = RoomType.Couloir;
 
         controller.m_player = Player(house, new Vector3(0, 1, 0));
+        // Each break point lies on the sliding line of a piece, 1.5 m in front of the room's centre.
         Furniture(house, "Armoire", new Vector3(0, 1, 1.5f), false);
-        Furniture(house, "Commode", new Vector3(1.5f, 1, -2), true);
+        Furniture(house, "Commode", new Vector3(1.5f, 1, 0), true);
+        Furniture(house, "Canape", new Vector3(12, 1, 1.5f), false);
+        Furniture(house, "Bibliotheque", new Vector3(13.5f, 1, 0), true);
+        Furniture(house, "Lit", new Vector3(-12, 1, 1.5f), false);
 
         GameObject fuse = Obj("FuseBox", house, new Vector3(-1.5f, 1.6f, 0));
         fuse.tag = "Interactable";

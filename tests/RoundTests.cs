@@ -190,7 +190,6 @@ public class RoundTests : Play
         Random.InitState(2);
         Load("3_Game");
         gamecontrolleur controller = Controller;
-        Transform armoire = Named("Armoire").transform;
         for (int filled = 0; filled < 4; filled++)
         {
             Until(() => Holes().Length == 1, 16);
@@ -198,7 +197,7 @@ public class RoundTests : Play
             var filledMesh = hole.m_HoleFilledMesh;
             // The first hole gets the maximum, and each filled hole takes delta, (50 - 25) / 4, off.
             Assert.Equal(50 - 6.25f * filled, hole.m_TimerHole, 3);
-            armoire.position = hole.transform.position;
+            Push(hole.transform.position);
             Engine.Run(1.9f);
             Assert.Equal(4 - filled, controller.holeLeft);
             Engine.Run(0.2f);
@@ -216,6 +215,24 @@ public class RoundTests : Play
         Assert.Equal("3_Game", Active);
         Engine.Run(0.3f);
         Assert.Equal("5_End_Alive", Active);
+    }
+
+    // Stands behind the nearest piece whose line crosses the hole, faces the hole and pushes the
+    // piece with Fire1 and the saved forward key until it touches the hole.
+    static void Push(Vector3 hole)
+    {
+        Meuble_amovible piece = ((Meuble_amovible[])Object.FindObjectsOfType(typeof(Meuble_amovible)))
+            .Where(m => System.Math.Abs(m.IsOnTheXaxis ? m.transform.position.z - hole.z : m.transform.position.x - hole.x) < 0.1f)
+            .OrderBy(m => (m.transform.position - hole).magnitude).First();
+        Vector3 line = piece.IsOnTheXaxis ? new Vector3(hole.x - piece.transform.position.x, 0, 0) : new Vector3(0, 0, hole.z - piece.transform.position.z);
+        Player.transform.position = piece.transform.position - line.normalized * 1.5f;
+        Player.transform.rotation = Quaternion.LookRotation(line);
+        Engine.Frame(1f / 60);
+        Input.Press(KeyCode.Mouse0);
+        Input.Press(KeyCode.W);
+        Until(() => piece.isCollide, 3);
+        Input.Release(KeyCode.W);
+        Input.Release(KeyCode.Mouse0);
     }
 
     [Fact]
