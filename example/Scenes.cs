@@ -109,6 +109,8 @@ public static class Scenes
         }
         blocks[0].first = true;
         blocks[0].m_delayStart = 0.5f;
+        blocks[1].ClickToContinue = true;
+        blocks[1].ClickText = clickText;
         blocks[2].ClickToContinue = true;
         blocks[2].ClickText = clickText;
         blocks[3].Interact = true;

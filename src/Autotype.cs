@@ -49,6 +49,8 @@ public class Autotype : MonoBehaviour
     public bool hasStarted;
     // Fin de l'écriture du bloc
     public bool endWriting;
+    // Frame où le bloc a commencé
+    private int m_startFrame;
 
     // Couleur de base
     private Color m_baseColor;
@@ -112,8 +114,8 @@ public class Autotype : MonoBehaviour
                 next();
             }
         }
-        // Passe au texte suivant
-        else if (CanSkip && hasStarted)
+        // Passe au texte suivant, pas dans la frame du clic qui a lancé le bloc
+        else if (CanSkip && hasStarted && Time.frameCount != m_startFrame)
         {
             if (Input.GetMouseButtonDown(0) || Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.Space))
             {
@@ -204,8 +206,10 @@ public class Autotype : MonoBehaviour
     private IEnumerator AutoType()
     {
         // Set before the start delay so Update's skip check and next() treat this block as started
-        // at once.
+        // at once; the skip check waits for the next frame, so the click that started it does not
+        // skip it.
         hasStarted = true;
+        m_startFrame = Time.frameCount;
 
         // Attend avant de commencer à écrire
         yield return new WaitForSeconds(m_delayStart);

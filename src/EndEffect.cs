@@ -76,7 +76,7 @@ public class EndEffect : MonoBehaviour
 
         }
         // Waits the full clip length, not the time left.
-        if (m_source.isPlaying)
+        if (m_source != null && m_source.isPlaying)
         {
             { yield return new WaitForSeconds(m_source.clip.length); } // attend la fin du son a utilser pour la sortie de la maison 
         }

@@ -24,23 +24,21 @@ public class Message_Tuto : MonoBehaviour
 
     public void ShowText()
     {
-        // Each call starts a new coroutine; HideText sets m_endTyping so the running one breaks at
-        // its next letter.
+        // Each call starts a new coroutine; HideText stops the running one.
         m_isActive = true;
-        StartCoroutine(Type());
+        StartCoroutine("Type");
     }
 
     public void HideText()
     {
         m_txt.text = string.Empty;
+        StopCoroutine("Type");
         m_endTyping = true;
         m_isActive = false;
     }
 
     IEnumerator Type()
     {
-        // Cleared before the wait, so a HideText during the first 0.1 seconds is undone and typing
-        // goes on.
         m_endTyping = false;
         yield return new WaitForSeconds(0.1f);
         // For each character of the text

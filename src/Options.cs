@@ -189,6 +189,7 @@ public void ReturnMenu()
 	// closes.
 	if (SceneManager.GetActiveScene() !=  SceneManager.GetSceneByName("1_Menu") && !SceneManager.GetSceneByName("1_Menu").isLoaded)
 	{
+		Time.timeScale = 1f;
 		SceneManager.LoadScene("1_Menu");
 	}
 		

@@ -86,6 +86,7 @@ public class TutoManager : MonoBehaviour
     private void OnDisable()
     {
         m_hole.OnHoleFilled -= CallPolice;
+        SceneManager.sceneLoaded -= OnSceneLoaded;
     }
 
     void OnSceneLoaded(Scene scene, LoadSceneMode mode)

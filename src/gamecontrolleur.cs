@@ -84,6 +84,11 @@ public class gamecontrolleur : MonoBehaviour
         }
     }
 
+    private void OnDisable()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+    }
+
     void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         if (scene == SceneManager.GetSceneByName("Options"))
@@ -305,11 +310,12 @@ public class gamecontrolleur : MonoBehaviour
 
     /// <summary>
     /// CantLoose is set first so hole timers and the monster cannot call Loose during the
-    /// five-second delay.
+    /// five-second delay; CantWin keeps Update from starting the win again.
     /// </summary>
     IEnumerator Win()
     {
         CantLoose = true;
+        CantWin = true;
 
         m_disjoncteur.timer = 0;
         m_message.gameObject.SetActive(false);

@@ -184,16 +184,22 @@ public class sc_playermovement : MonoBehaviour
         RaycastHit hit;
         if (Physics.Raycast(cameraPlayer.transform.position, cameraPlayer.transform.TransformDirection(Vector3.forward), out hit, DistanceToTouch, m_interactMask))
         {
+            // Sweeping onto another object turns the last one's hover highlight off.
+            if (!isCatching && LastItemTouch != null && LastItemTouch != hit.collider && LastItemTouch.GetComponent<HighlightingSystem.Highlighter>())
+            {
+                LastItemTouch.GetComponent<HighlightingSystem.Highlighter>().ConstantOffImmediate();
+            }
             if (hit.transform.gameObject.tag == "Interactable")
             {
                 Debug.DrawRay(cameraPlayer.transform.position, cameraPlayer.transform.TransformDirection(Vector3.forward) * hit.distance, Color.yellow);
-                if (hit.collider != null)
+                // While dragging, the held piece stays the target.
+                if (hit.collider != null && !isCatching)
                 {
                     LastItemTouch = hit.collider;
                 } 
 
-                // This relies on LastItemTouch having just been set, because a successful raycast
-                // always fills hit.collider.
+                // When not dragging, this relies on LastItemTouch having just been set, because a
+                // successful raycast always fills hit.collider.
                 if(LastItemTouch.GetComponent<HighlightingSystem.Highlighter>() && !isCatching)
                 {
                     LastItemTouch.GetComponent<HighlightingSystem.Highlighter>().SeeThroughOff();
@@ -210,8 +216,8 @@ public class sc_playermovement : MonoBehaviour
                 }
                 
             }
-            // Objects tagged Phone must carry a Highlighter.
-            if (hit.transform.gameObject.tag == "Phone")
+            // Objects tagged Phone must carry a Highlighter; while dragging, the phone is passed over.
+            if (hit.transform.gameObject.tag == "Phone" && !isCatching)
             {
                 hit.transform.GetComponent<HighlightingSystem.Highlighter>().FlashingOff();
                 hit.transform.GetComponent<HighlightingSystem.Highlighter>().ConstantOn(hightLightHover);

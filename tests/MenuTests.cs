@@ -133,9 +133,12 @@ public class MenuTests : Play
         Assert.NotEqual(0f, body.eulerAngles.y, 3);
         Assert.Equal("3_Game", Active);
 
+        // Back to the menu from the open panel, time runs again.
+        options.ShowOptions();
         options.ReturnMenu();
-        Engine.Run(0.1f);
+        Engine.Frame(1f / 60);
         Assert.Equal("1_Menu", Active);
+        Assert.Equal(1f, Time.timeScale);
 
         Load("2_1_Tuto");
         options = OptionsMenu;

@@ -120,8 +120,23 @@ public class RoundTests : Play
         Engine.Run(0.5f);
         Assert.Equal(z, armoire.transform.position.z);
 
-        // Each piece slides on its own axis only.
+        // Sliding the ray from the held piece onto another keeps the held one, which is released.
         var commode = Named("Commode").GetComponent<Meuble_amovible>();
+        commode.transform.position = new Vector3(-1.2f, 1, z);
+        Player.transform.position = new Vector3(0, 1, z - 1.5f);
+        Engine.Frame(1f / 60);
+        Input.Press(KeyCode.Mouse0);
+        Input.Press(KeyCode.A);
+        Engine.Run(1);
+        Assert.True(armoire.GetComponent<Meuble_amovible>().m_isMoving);
+        Assert.False(commode.GetComponent<Highlighter>().constant);
+        Input.Release(KeyCode.A);
+        Input.Release(KeyCode.Mouse0);
+        Engine.Frame(1f / 60);
+        Assert.False(armoire.GetComponent<Meuble_amovible>().m_isMoving);
+        Assert.False(highlighter.constant);
+
+        // Each piece slides on its own axis only.
         Vector3 before = commode.transform.position;
         commode.MoveObject(new Vector3(60, 0, 60));
         Assert.Equal(before.x + 1, commode.transform.position.x, 3);
@@ -154,6 +169,14 @@ public class RoundTests : Play
         Assert.True(breaker.m_postProcessON.activeSelf);
         Assert.False(breaker.m_message.m_isActive);
         Assert.False(breaker.GetComponent<Highlighter>().flashing);
+
+        // Hidden while typing and shown again, the message is typed once, not over the old one.
+        breaker.m_message.ShowText();
+        Engine.Run(0.2f);
+        breaker.m_message.HideText();
+        breaker.m_message.ShowText();
+        Engine.Run(1);
+        Assert.Equal("The power is off.", breaker.m_message.m_txt.text);
     }
 
     [Fact]

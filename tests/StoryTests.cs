@@ -38,6 +38,13 @@ public class StoryTests : Play
         Engine.Run(0.2f);
         Tap(KeyCode.Mouse0);
         Assert.Equal("The house is quiet, too quiet", Text(blocks[1]));
+        Assert.True(blocks[1].ClickText.activeSelf);
+        Engine.Run(0.5f);
+        Assert.False(blocks[2].hasStarted);
+        // The click that moves on starts the next block without skipping it.
+        Tap(KeyCode.Mouse0);
+        Assert.True(blocks[2].hasStarted);
+        Assert.InRange(Text(blocks[2]).Length, 1, 5);
 
         Until(() => blocks[2].endWriting, 4);
         Assert.True(blocks[2].ClickText.activeSelf);

@@ -105,6 +105,7 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get { return (float)s_time; } }
+        public static int frameCount { get { return Engine.s_frame; } }
 
         internal static void Advance(float dt)
         {
