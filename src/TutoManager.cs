@@ -43,11 +43,11 @@ public class TutoManager : MonoBehaviour
     public  GameObject helperMovement;
     public GameObject helperObject;
 
-    float alpha;
-    float alpha2;
-    bool z;
-    bool q;
-    bool d;
+    float alphaMovement;
+    float alphaObject;
+    bool forwardPressed;
+    bool leftPressed;
+    bool rightPressed;
 
     void Start()
     {
@@ -153,21 +153,21 @@ public class TutoManager : MonoBehaviour
         // images as they are.
         if(PlayerPrefs.GetString("forward", "null") == "z" && !m_inputZQSDImage[0].enabled)
         {
-            ActivateImageCOmponent(m_inputWASDImage, false);
-            ActivateImageCOmponent(m_inputZQSDImage, true);
+            ActivateImageComponent(m_inputWASDImage, false);
+            ActivateImageComponent(m_inputZQSDImage, true);
            
 
         }
         else if(PlayerPrefs.GetString("forward", "null") == "w" && !m_inputWASDImage[0].enabled)
         {
-            ActivateImageCOmponent(m_inputWASDImage, true);
-            ActivateImageCOmponent(m_inputZQSDImage, false);
+            ActivateImageComponent(m_inputWASDImage, true);
+            ActivateImageComponent(m_inputZQSDImage, false);
            
            
         }
     }
 
-    void ActivateImageCOmponent(Image[] images, bool b)
+    void ActivateImageComponent(Image[] images, bool b)
     {
         foreach (Image im in images)
         {
@@ -180,10 +180,10 @@ public class TutoManager : MonoBehaviour
         helper.enabled = false;
 
         helperMovement.SetActive(true);
-        helperMovement.GetComponent<CanvasGroup>().alpha = alpha;
+        helperMovement.GetComponent<CanvasGroup>().alpha = alphaMovement;
 
         helperObject.SetActive(true);
-        helperObject.GetComponent<CanvasGroup>().alpha = alpha2;
+        helperObject.GetComponent<CanvasGroup>().alpha = alphaObject;
 
         // Input and mouse look stay off while the camera animation plays.
         m_Player.enabled = false;
@@ -214,41 +214,41 @@ public class TutoManager : MonoBehaviour
 
         // Alpha rises by deltaTime per frame, so each fade lasts about one second, for example 60
         // frames at 60 fps. It is then set exactly to 1 or 0.
-        while (alpha < 1)
+        while (alphaMovement < 1)
         {
-            helperMovement.GetComponent<CanvasGroup>().alpha = alpha;
-            alpha += Time.deltaTime;
+            helperMovement.GetComponent<CanvasGroup>().alpha = alphaMovement;
+            alphaMovement += Time.deltaTime;
             yield return null;
         }
-        alpha = 1;
-        helperMovement.GetComponent<CanvasGroup>().alpha = alpha;
+        alphaMovement = 1;
+        helperMovement.GetComponent<CanvasGroup>().alpha = alphaMovement;
 
         while(!KnowMovement())
         {
             yield return null;
         }
 
-        while (alpha > 0)
+        while (alphaMovement > 0)
         {
-            helperMovement.GetComponent<CanvasGroup>().alpha = alpha;
-            alpha -= Time.deltaTime;
+            helperMovement.GetComponent<CanvasGroup>().alpha = alphaMovement;
+            alphaMovement -= Time.deltaTime;
             yield return null;
         }
-        alpha = 0;
-        helperMovement.GetComponent<CanvasGroup>().alpha = alpha;
+        alphaMovement = 0;
+        helperMovement.GetComponent<CanvasGroup>().alpha = alphaMovement;
 
      
 
         // The object hint stays fully visible until CallPolice fades it out.
-        while (alpha2 < 1)
+        while (alphaObject < 1)
         {
-            helperObject.GetComponent<CanvasGroup>().alpha = alpha2;
-            alpha2 += Time.deltaTime;
+            helperObject.GetComponent<CanvasGroup>().alpha = alphaObject;
+            alphaObject += Time.deltaTime;
             yield return null;
         }
 
-        alpha2 = 1;
-        helperObject.GetComponent<CanvasGroup>().alpha = alpha2;
+        alphaObject = 1;
+        helperObject.GetComponent<CanvasGroup>().alpha = alphaObject;
 
 
     }
@@ -257,14 +257,14 @@ public class TutoManager : MonoBehaviour
 
     IEnumerator fadeOutHelper()
     {
-        while (alpha2 > 0)
+        while (alphaObject > 0)
         {
-            helperObject.GetComponent<CanvasGroup>().alpha = alpha2;
-            alpha2 -= Time.deltaTime;
+            helperObject.GetComponent<CanvasGroup>().alpha = alphaObject;
+            alphaObject -= Time.deltaTime;
             yield return null;
         }
-        alpha2 = 0;
-        helperObject.GetComponent<CanvasGroup>().alpha = alpha2;
+        alphaObject = 0;
+        helperObject.GetComponent<CanvasGroup>().alpha = alphaObject;
     }
 
     /// <summary>
@@ -290,21 +290,21 @@ public class TutoManager : MonoBehaviour
     {
         if (Input.GetKey(PlayerPrefs.GetString("forward")))
         {
-            z = true;
+            forwardPressed = true;
         }
 
         if (Input.GetKey(PlayerPrefs.GetString("right")))
         {
-            d = true;
+            rightPressed = true;
         }
 
         if (Input.GetKey(PlayerPrefs.GetString("left")))
         {
-            q = true;
+            leftPressed = true;
         }
 
         // Completion requires forward and left.
-        if (z && q)
+        if (forwardPressed && leftPressed)
             return true;
 
 
