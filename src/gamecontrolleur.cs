@@ -158,8 +158,6 @@ public class gamecontrolleur : MonoBehaviour
                 // CantWin also stops new holes once the monster has spawned.
                 if (timerDestruction <= 0 && !CantWin)
                 {
-                    // This zero is overwritten at once by the random delay.
-                    timerDestruction = 0;
                     timerDestruction = Random.Range(minTimeSpawn, maxTimeSpawn);
 
                     // Casting the room type to an int index only works if m_rooms is ordered to
@@ -251,8 +249,8 @@ public class gamecontrolleur : MonoBehaviour
         // Return a random valid room based on player position
         do
         {
-            int ramdomInt = Random.Range(0, roomValid.Count);
-            roomType = roomValid[ramdomInt].gameObject.GetComponent<RoomDetectPlayer>().m_roomType;
+            int randomInt = Random.Range(0, roomValid.Count);
+            roomType = roomValid[randomInt].gameObject.GetComponent<RoomDetectPlayer>().m_roomType;
         }
         while (m_player.m_roomIn == roomType);
 
