@@ -322,8 +322,7 @@ public class sc_playermovement : MonoBehaviour
                 }
                 if(Input.GetButton("Fire1"))
                 {
-                    Vector3 m = movement;
-                    LastItemTouch.GetComponent<Meuble_amovible>().MoveObject(m);
+                    LastItemTouch.GetComponent<Meuble_amovible>().MoveObject(movement);
                     
                     // The squared-speed threshold of 2 is about 1.41 units per second.
                     if(!isShaking && movement.sqrMagnitude > 2.0f)
@@ -391,7 +390,7 @@ public class sc_playermovement : MonoBehaviour
                 Phone phone = LastItemTouch.GetComponent<Phone>();
                 if(disjoncteur != null){
 
-                LastItemTouch.GetComponent<Disjoncteur>().DisjoncteurON();
+                disjoncteur.DisjoncteurON();
                 }
                 if(phone != null)
                 {
