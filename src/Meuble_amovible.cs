@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class Meuble_amovible : MonoBehaviour
 {
-    private BoxCollider BoxSize;
+    private BoxCollider m_boxCollider;
     public bool IsOnTheXaxis;
     int layerMask;
 
@@ -21,7 +21,7 @@ public class Meuble_amovible : MonoBehaviour
 
     void Start()
     {
-        BoxSize = GetComponent<BoxCollider>();
+        m_boxCollider = GetComponent<BoxCollider>();
         m_audioSource = GetComponent<AudioSource>();
 
         if(m_audioSource)
@@ -36,19 +36,19 @@ public class Meuble_amovible : MonoBehaviour
     public void MoveObject(Vector3 direction)
     {
 
-        Vector3 localDirection;
+        Vector3 worldDirection;
 
         if (IsOnTheXaxis)
         {
             // Only one component is kept; direction is in world space and scaled by the frame
             // time.
-            localDirection = new Vector3(direction.x, 0, 0);
+            worldDirection = new Vector3(direction.x, 0, 0);
         }
         else
         {
-            localDirection = new Vector3(0, 0, direction.z);
+            worldDirection = new Vector3(0, 0, direction.z);
         }
-        transform.Translate(localDirection * Time.deltaTime, Space.World);
+        transform.Translate(worldDirection * Time.deltaTime, Space.World);
     }
 
     void Update()
@@ -70,7 +70,7 @@ public class Meuble_amovible : MonoBehaviour
         //seulement les Layers du projet
         layerMask = LayerMask.GetMask("Hole in the wall");
         //si il a collision retourne True
-        isCollide = Physics.CheckBox(transform.position, BoxSize.size / 2, Quaternion.identity,layerMask, QueryTriggerInteraction.Collide);
+        isCollide = Physics.CheckBox(transform.position, m_boxCollider.size / 2, Quaternion.identity,layerMask, QueryTriggerInteraction.Collide);
     }
 
     public void PlaySound()
