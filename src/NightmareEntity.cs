@@ -70,10 +70,10 @@ public class NightmareEntity : MonoBehaviour
             m_animator.SetBool("Move", true);
 
             // Move to player position
-            bool testMove = m_navMeshAgent.SetDestination(m_player.position);
+            bool canReachPlayer = m_navMeshAgent.SetDestination(m_player.position);
 
             // If monster can't reach the player, log it
-            if (!testMove)
+            if (!canReachPlayer)
             {
                 Debug.LogError("Monster can't reatch player");
             }
