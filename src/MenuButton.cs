@@ -78,9 +78,9 @@ public class MenuButton : MonoBehaviour
     /// <summary>
     /// A true argument selects AZERTY; qwerty is its inverse.
     /// </summary>
-    public void KeyboardAZERTY(bool test)
+    public void KeyboardAZERTY(bool azerty)
     {
-        if (test)
+        if (azerty)
         {
             qwerty = false;
         }
