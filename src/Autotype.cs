@@ -246,8 +246,7 @@ public class Autotype : MonoBehaviour
                     case ',': yield return new WaitForSeconds(0.2f); break;
                     // Delay entre les lettres
                     default:
-                        if (letter == ' ') { yield return new WaitForSeconds(m_delayDialogue); }
-                        else { yield return new WaitForSeconds(m_delayDialogue); }
+                        yield return new WaitForSeconds(m_delayDialogue);
                         break;
                 }
             }
