@@ -78,7 +78,7 @@ public class EndEffect : MonoBehaviour
         // Waits the full clip length, not the time left.
         if (m_source != null && m_source.isPlaying)
         {
-            { yield return new WaitForSeconds(m_source.clip.length); } // attend la fin du son a utilser pour la sortie de la maison 
+            yield return new WaitForSeconds(m_source.clip.length); // attend la fin du son a utilser pour la sortie de la maison 
         }
         // Wait until the asynchronous scene fully loads
         while (!asyncLoad.isDone)
