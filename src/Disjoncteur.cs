@@ -100,10 +100,10 @@ public class Disjoncteur : MonoBehaviour
             lightPlayer.enabled = !isON;
             lightExterior.enabled = !isON;
             m_anims.SetBool("DisjoncteurOn", false);
-            // The Highlighter must be on this object; it flashes on every outage until the first
-            // ON call.
             if (m_disjoncteurClip.Length >= 1) { m_source.PlayOneShot(m_disjoncteurClip[Random.Range(0, m_disjoncteurClip.Length)], 2); }
 
+            // The Highlighter must be on this object; it flashes on every outage until the first
+            // ON call.
             if (firstShutDown)
             {
                 gameObject.GetComponent<Highlighter>().FlashingOn(Color.white, Color.red);
