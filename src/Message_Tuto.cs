@@ -14,7 +14,6 @@ public class Message_Tuto : MonoBehaviour
     public bool m_isActive;
 
     string m_textString;
-    bool m_endTyping;
 
     void Start()
     {
@@ -33,22 +32,15 @@ public class Message_Tuto : MonoBehaviour
     {
         m_txt.text = string.Empty;
         StopCoroutine("Type");
-        m_endTyping = true;
         m_isActive = false;
     }
 
     IEnumerator Type()
     {
-        m_endTyping = false;
         yield return new WaitForSeconds(0.1f);
         // For each character of the text
         foreach (char letter in m_textString.ToCharArray())
         {
-            if (m_endTyping == true)
-            {
-                break;
-            }
-
             m_txt.text += letter;
 
             switch (letter)
